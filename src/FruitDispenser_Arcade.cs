@@ -104,9 +104,9 @@ public class FruitDispenser_Arcade : MonoBehaviour
 				// against each other's launch positions.
 				SharedSettings.positionX = temp;            
 				// Each launch steps 0.2 further in z, cycling from -6.5 through -7.3 and back to
-				// -6.5 when -7.5 is reached.
+				// -6.5 when -7.5 is reached; the float steps land just short of -7.5, hence -7.4.
 				z -= 0.2f;
-				if (z <= -7.5f) {
+				if (z < -7.4f) {
 						z = -6.5f;   
 				}
 				// Launch speed scales with |gravity.y| so apex height stays near the same across
@@ -237,7 +237,7 @@ public class FruitDispenser_Arcade : MonoBehaviour
 						temp = -2;
 				SharedSettings.positionX = temp;            
 				z -= 0.2f;
-				if (z <= -7.5f) {
+				if (z < -7.4f) {
 						z = -6.5f;   
 				}
 				GameObject thisObj = null;
