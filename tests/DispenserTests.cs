@@ -26,6 +26,12 @@ public class DispenserTests
 		return (float)typeof (FruitDispenser_Arcade).GetField (field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue (scene.dispenser);
 	}
 
+	// The launches of each wave, grouped by frame: all but the first fruit and the bananas.
+	static List<IGrouping<float, (float time, Transform body, string name, Vector3 position, Vector3 velocity)>> Waves (Scene scene)
+	{
+		return scene.launches.Skip (1).Where (l => !Bananas.Contains (l.name)).GroupBy (l => l.time).ToList ();
+	}
+
 	[Fact]
 	public void AwakeRollsOneOfFourDifficultiesThatReseedTheRolls ()
 	{
@@ -69,7 +75,7 @@ public class DispenserTests
 		Assert.Single (scene.launches);
 		scene.Run (20);
 		float fTime = Private (scene, "fTime"), speed = -Physics.gravity.y * 1.5f * Private (scene, "powerMod");
-		var waves = scene.launches.Skip (1).Where (l => !Bananas.Contains (l.name)).GroupBy (l => l.time).ToList ();
+		var waves = Waves (scene);
 		Assert.InRange (waves [0].Key, 3, 3.1f);
 		for (int i = 1; i < waves.Count; i++)
 			Assert.InRange (waves [i].Key - waves [i - 1].Key, fTime - 0.001f, fTime + 0.04f);
@@ -111,7 +117,7 @@ public class DispenserTests
 	{
 		Scene scene = new Scene (fruitOnly: true);
 		scene.Run (15);
-		var waves = scene.launches.Skip (1).Where (l => !Bananas.Contains (l.name)).GroupBy (l => l.time).ToList ();
+		var waves = Waves (scene);
 		Assert.True (waves.Count > 5);
 		Assert.All (waves, wave => Assert.Equal (4, wave.Count ()));
 		Assert.All (waves.SelectMany (wave => wave), l => {
