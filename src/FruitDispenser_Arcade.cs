@@ -410,130 +410,108 @@ public class FruitDispenser_Arcade : MonoBehaviour
 		
 		public GameObject  SpawnAppleGreen()
 		{
-				GameObject ins = fruitSpawnPool.Spawn ("Apple_Green").gameObject;
-				return ins;
+				return fruitSpawnPool.Spawn ("Apple_Green").gameObject;
 		}
 		
 		public GameObject  SpawnAppleRed()
 		{  		
-			GameObject ins = fruitSpawnPool.Spawn ("Apple_Red").gameObject;
-			return ins;
+			return fruitSpawnPool.Spawn ("Apple_Red").gameObject;
 		}
 		
 		public GameObject  SpawnAvocadoBlack()
 		{
-		  GameObject ins = fruitSpawnPool.Spawn ("Avocado_Black").gameObject;
-		  return ins;
+		  return fruitSpawnPool.Spawn ("Avocado_Black").gameObject;
 		}
 		
 		public GameObject  SpawnAvocadoGray()
 		{
-		 GameObject  ins = fruitSpawnPool.Spawn ("Avocado_Gray").gameObject;
-		 return ins;
+		 return fruitSpawnPool.Spawn ("Avocado_Gray").gameObject;
 		}
 		
 		public  GameObject  SpawnBanana()
 		{
-		  GameObject  ins = fruitSpawnPool.Spawn ("Banana").gameObject;
-		  return ins;
+		  return fruitSpawnPool.Spawn ("Banana").gameObject;
 		}
 		public  GameObject  SpawnBananaBlue()
 		{
-				GameObject  ins = fruitSpawnPool.Spawn ("BananaBlue").gameObject;
-				return ins;
+				return fruitSpawnPool.Spawn ("BananaBlue").gameObject;
 		}
 		public  GameObject  SpawnBananaGreen()
 		{
-				GameObject  ins = fruitSpawnPool.Spawn ("BananaGreen").gameObject;
-				return ins;				
+				return fruitSpawnPool.Spawn ("BananaGreen").gameObject;				
 		}
 		public  GameObject  SpawnBananaRed()
 		{
-				GameObject  ins = fruitSpawnPool.Spawn ("BananaRed").gameObject;
-				return ins;				
+				return fruitSpawnPool.Spawn ("BananaRed").gameObject;				
 		}
 		
 		public  GameObject  SpawnBananaBright()
 		{
-		 GameObject  ins = fruitSpawnPool.Spawn ("Banana_Bright").gameObject;
-		 return ins;
+		 return fruitSpawnPool.Spawn ("Banana_Bright").gameObject;
 		}
 		
 		public GameObject  SpawnGrapefruitRed()
 		{
-		   GameObject  ins = fruitSpawnPool.Spawn ("Grapefruit_Red").gameObject;
-		   return ins;
+		   return fruitSpawnPool.Spawn ("Grapefruit_Red").gameObject;
 		}
 		
 		public  GameObject  SpawnGrapefruitYellow()
 		{
-		 GameObject  ins = fruitSpawnPool.Spawn ("Grapefruit_Yellow").gameObject;
-		 return ins;
+		 return fruitSpawnPool.Spawn ("Grapefruit_Yellow").gameObject;
 		}
 		public  GameObject  SpawnKiwi()
 		{
-		  GameObject ins = fruitSpawnPool.Spawn ("Kiwi").gameObject;
-		  return ins;
+		  return fruitSpawnPool.Spawn ("Kiwi").gameObject;
 		}
 		
 		public  GameObject  SpawnKiwiBright()
 		{
-		 GameObject  ins = fruitSpawnPool.Spawn ("Kiwi_Bright").gameObject;
-		 return ins;
+		 return fruitSpawnPool.Spawn ("Kiwi_Bright").gameObject;
 		}
 		
 		public  GameObject  SpawnLemon()
 		{
-		 GameObject  ins = fruitSpawnPool.Spawn ("Lemon").gameObject;
-		 return ins;
+		 return fruitSpawnPool.Spawn ("Lemon").gameObject;
 		}
 		
 		public GameObject  SpawnOrange()
 		{
-		 GameObject  ins = fruitSpawnPool.Spawn ("Orange").gameObject;
-		 return ins;
+		 return fruitSpawnPool.Spawn ("Orange").gameObject;
 		}
 		
 		public  GameObject  SpawnOrangeBright()
 		{
-		  GameObject ins = fruitSpawnPool.Spawn ("Orange_Bright").gameObject;
-		  return ins;
+		  return fruitSpawnPool.Spawn ("Orange_Bright").gameObject;
 		}
 		
 		public GameObject SpawnPear()
 		{
-		 GameObject  ins = fruitSpawnPool.Spawn ("Pear").gameObject;
-		 return ins;
+		 return fruitSpawnPool.Spawn ("Pear").gameObject;
 		}
 		
 		public  GameObject  SpawnPineapple()
 		{
-		 GameObject  ins = fruitSpawnPool.Spawn ("Pineapple").gameObject;
-		 return ins;
+		 return fruitSpawnPool.Spawn ("Pineapple").gameObject;
 		}
 		
 		public GameObject  SpawnStrawberry()
 		{
-		 GameObject  ins = fruitSpawnPool.Spawn ("Strawberry").gameObject;
-		 return ins;
+		 return fruitSpawnPool.Spawn ("Strawberry").gameObject;
 		}
 		
 		public  GameObject  SpawnTomato()
 		{
-		 GameObject  ins = fruitSpawnPool.Spawn ("Tomato").gameObject;
-		 return ins;		
+		 return fruitSpawnPool.Spawn ("Tomato").gameObject;		
 		}
 		
 		public GameObject  SpawnWatermelon()
 		{
-		  GameObject  ins = fruitSpawnPool.Spawn ("Watermelon").gameObject;
-		  return ins;
+		  return fruitSpawnPool.Spawn ("Watermelon").gameObject;
 		}
 		
 		private GameObject  SpawnBomb()
 		{
-		 GameObject  ins = fruitSpawnPool.Spawn ("Bomb").gameObject;
-				return ins;
+		 return fruitSpawnPool.Spawn ("Bomb").gameObject;
 		}
 		
 		public void fruitReback(GameObject obj)
