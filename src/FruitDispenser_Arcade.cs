@@ -32,11 +32,11 @@ public class FruitDispenser_Arcade : MonoBehaviour
 				_inist = this;
 				bSpawnFruitOnly = false;
 				bStart = true;
-				// Int Range(1, 5) excludes 5, so a is 1..4 and one branch always runs; each branch
+				// Int Range(1, 5) excludes 5, so difficulty is 1..4 and one branch always runs; each branch
 				// reseeds the global generator, so the rolls after this point repeat for that
 				// difficulty.
-				int a = UnityEngine.Random.Range(1,5);
-				if (a == 1) {  
+				int difficulty = UnityEngine.Random.Range(1,5);
+				if (difficulty == 1) {  
 					UnityEngine.Random.seed = 356355;
 					UnityEngine.Physics.gravity = new Vector3 (0, -2f, 0);
 						powerMod = 1f;
@@ -46,17 +46,17 @@ public class FruitDispenser_Arcade : MonoBehaviour
 						// This interval is drawn after the reseed, so each difficulty always gets
 						// the same value.
 						fTime = Random.Range (0.6f, 1);
-				} else if (a == 2) {
+				} else if (difficulty == 2) {
 					UnityEngine.Random.seed = 12411245;
 					UnityEngine.Physics.gravity = new Vector3 (0, -3f, 0);
 						powerMod = 0.825f;
 					fTime = Random.Range (0.6f, 1.2f);
-				} else if (a == 3) {
+				} else if (difficulty == 3) {
 					UnityEngine.Random.seed = 898979;
 					UnityEngine.Physics.gravity = new Vector3 (0, -4f, 0);
 						powerMod = 0.7f;  				
 					fTime = Random.Range (0.6f, 1.2f);
-				} else if (a == 4) {					
+				} else if (difficulty == 4) {					
 					UnityEngine.Random.seed = 64223459;
 					UnityEngine.Physics.gravity = new Vector3 (0, -5f, 0);
 						powerMod = 0.625f;
