@@ -92,17 +92,17 @@ public class FruitDispenser_Arcade : MonoBehaviour
 						thisObj = SpawnBananaRed ();  
 						thisObj.name = "BananaRed";
 				}
-				float temp = UnityEngine.Random.Range (-2f, 2f);
+				float x = UnityEngine.Random.Range (-2f, 2f);
 				// Keeps consecutive launches at least 1.5 apart in X by shifting to 0.8 right of
 				// the last one, wrapping to -2 past 2. For example, last 0.5 and roll 1.0 gives
 				// 1.3; last 1.5 and roll 1.0 gives 2.3, then -2.
-				if (Mathf.Abs (SharedSettings.positionX - temp) < 1.5f)
-						temp = SharedSettings.positionX + 0.8f;      
-				if (temp > 2)
-						temp = -2;
+				if (Mathf.Abs (SharedSettings.positionX - x) < 1.5f)
+						x = SharedSettings.positionX + 0.8f;      
+				if (x > 2)
+						x = -2;
 				// The last X is stored in SharedSettings, so bananas, fruit and bombs all space
 				// against each other's launch positions.
-				SharedSettings.positionX = temp;            
+				SharedSettings.positionX = x;            
 				// Each launch steps 0.2 further in z, cycling from -6.5 through -7.3 and back to
 				// -6.5 when -7.5 is reached; the float steps land just short of -7.5, hence -7.4.
 				z -= 0.2f;
@@ -112,15 +112,15 @@ public class FruitDispenser_Arcade : MonoBehaviour
 				// Launch speed scales with |gravity.y| so apex height stays near the same across
 				// difficulties. For example, in mode 1 with gravity -2, power 1 and roll 1.8, the
 				// speed is 1.8 * 2 * 1.5 * 1 = 5.4.
-				float force = UnityEngine.Random.Range (1.7f, 1.9f) * -Physics.gravity.y * 1.5f * powerMod;
+				float speed = UnityEngine.Random.Range (1.7f, 1.9f) * -Physics.gravity.y * 1.5f * powerMod;
 				// X drift points away from the launch side and stays small, at most 2 * 0.05 * 0.5
 				// = 0.05 of the speed; Y carries nearly all of it.
-				Vector3 forceVec = new Vector3 (-temp * 0.05f * UnityEngine.Random.Range (0.1f, 0.5f), UnityEngine.Random.Range (0.9f, 1.0f), 0);      
-				forceVec.z = 0;
+				Vector3 direction = new Vector3 (-x * 0.05f * UnityEngine.Random.Range (0.1f, 0.5f), UnityEngine.Random.Range (0.9f, 1.0f), 0);      
+				direction.z = 0;
 
 				thisObj.transform.position = transform.position + new Vector3 (SharedSettings.positionX, 0, z);
 				thisObj.transform.rotation = UnityEngine.Random.rotation;
-				thisObj.GetComponent<Rigidbody> ().velocity = forceVec * force;
+				thisObj.GetComponent<Rigidbody> ().velocity = direction * speed;
 				GetComponent<AudioSource> ().PlayOneShot (sfx, 1.0f);
 				thisObj.GetComponent<Rigidbody> ().AddTorque (UnityEngine.Random.onUnitSphere * 0.2f, ForceMode.Impulse); 				
 		}
@@ -230,12 +230,12 @@ public class FruitDispenser_Arcade : MonoBehaviour
 
 		void Spawn(bool isbomb)
 		{
-				float temp = UnityEngine.Random.Range (-2f, 2f);
-				if (Mathf.Abs (SharedSettings.positionX - temp) < 1.5f)
-						temp = SharedSettings.positionX + 0.8f;      
-				if (temp > 2)
-						temp = -2;
-				SharedSettings.positionX = temp;            
+				float x = UnityEngine.Random.Range (-2f, 2f);
+				if (Mathf.Abs (SharedSettings.positionX - x) < 1.5f)
+						x = SharedSettings.positionX + 0.8f;      
+				if (x > 2)
+						x = -2;
+				SharedSettings.positionX = x;            
 				z -= 0.2f;
 				if (z < -7.4f) {
 						z = -6.5f;   
@@ -321,10 +321,10 @@ public class FruitDispenser_Arcade : MonoBehaviour
 						thisObj.transform.rotation = UnityEngine.Random.rotation;
 				}
 
-				float force = UnityEngine.Random.Range (1.7f, 1.9f) * -Physics.gravity.y * 1.5f * powerMod;	
-				Vector3 forceVec = new Vector3 (-temp * 0.05f * UnityEngine.Random.Range (0.1f, 0.5f), UnityEngine.Random.Range (0.9f, 1.0f), 0);      
-				forceVec.z = 0;
-				thisObj.GetComponent<Rigidbody> ().velocity = forceVec * force;
+				float speed = UnityEngine.Random.Range (1.7f, 1.9f) * -Physics.gravity.y * 1.5f * powerMod;	
+				Vector3 direction = new Vector3 (-x * 0.05f * UnityEngine.Random.Range (0.1f, 0.5f), UnityEngine.Random.Range (0.9f, 1.0f), 0);      
+				direction.z = 0;
+				thisObj.GetComponent<Rigidbody> ().velocity = direction * speed;
 				GetComponent<AudioSource> ().PlayOneShot (sfx, 1.0f);
 				thisObj.GetComponent<Rigidbody> ().AddTorque (UnityEngine.Random.onUnitSphere * 0.2f, ForceMode.Impulse);
 		}
